@@ -1,0 +1,10 @@
+using Obsalin.Shared;
+using Sunny.UI;
+using System.Windows.Forms;
+
+namespace Obsalin
+{
+    public partial class FrmIndonetworkCoIdSetting : UIEditForm
+    {
+    }
+}
