@@ -59,6 +59,7 @@ namespace Obsalin
         private void btnOK_Click(object sender, EventArgs e)
         {
             var step = 0;
+            var oldCfg = Session.Config.Adapt<AppSettings>();
             try
             {
                 Session.Config.PhoneFormat = PhoneFormat.Text;
@@ -95,6 +96,11 @@ namespace Obsalin
             catch (Exception exc)
             {
                 App.Debug($"SetAppCfgVarsFromForm: step[{step}], error [{exc.Message}]");
+
+                // keep the settings as they were and the form from closing as OK
+                oldCfg.Adapt(Session.Config);
+                DialogResult = DialogResult.None;
+                MessageBox.Show(this, exc.Message, Text);
             }
 
 

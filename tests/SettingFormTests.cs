@@ -116,12 +116,21 @@ namespace Obsalin.Tests
             var console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
+            var timer = new Timer { Interval = 100, Enabled = true };
+            timer.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms[Application.OpenForms.Count - 1];
+                if (box == form) return;
+                output.Write($"[box {box.Text}]");
+                box.Close();
+            };
             try
             {
                 Get<Button>(form, "btnOK").PerformClick();
             }
             finally
             {
+                timer.Dispose();
                 Console.SetOut(console);
             }
             return output.ToString();
@@ -153,16 +162,21 @@ namespace Obsalin.Tests
         }
 
         [Fact]
-        public void OKWithIntervalNotANumberLogsStepAndKeepsIntervals()
+        public void OKWithIntervalNotANumberShowsErrorAndKeepsSettings()
         {
             using (var form = Open())
             {
-                Type(form, "IntervalListMin", "abc");
-                Type(form, "IntervalDetailMax", "9");
+                Type(form, "Username", "siti");
+                Type(form, "IntervalListMin", "9");
+                Type(form, "IntervalDetailMax", "abc");
 
-                Assert.Contains("step[3]", ClickOK(form));
+                var output = ClickOK(form);
+                Assert.Contains("step[3]", output);
+                Assert.Contains($"[box {CT.Current.Options}]", output);
+                Assert.Equal(DialogResult.None, form.DialogResult);
             }
 
+            Assert.Equal("budi", Session.Config.Username);
             Assert.Equal(2, Session.Config.IntervalListMin);
             Assert.Equal(7, Session.Config.IntervalDetailMax);
         }
