@@ -46,8 +46,7 @@ namespace Obsalin
 
         private void BtnReset_Click(object sender, EventArgs e)
         {
-            var defCfg = new AppSettings();
-            SetCfg(defCfg);
+            SetCfg(new AppSettings());
 
         }
 
@@ -177,8 +176,7 @@ namespace Obsalin
 
                 if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
                 {
-                    var format = PhoneFormat.Text;
-                    var finalFormat = format.GetBetween("{", "}");
+                    var finalFormat = PhoneFormat.Text.GetBetween("{", "}");
 
                     if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
                     {
